@@ -1,0 +1,515 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using System.Windows;
+using System.Windows.Forms;
+using System.Windows.Interop;
+using System.Windows.Markup;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Xml;
+using SliderDock;
+using SliderDock.externalDLL;
+
+internal sealed partial class UpdateChecker
+{
+  internal UpdateChecker.UpdateStatus Status;
+  private EventHandler checkCompleted;
+
+  [DllImport("wininet.dll")]
+  private static extern bool InternetGetConnectedState(out int Description, int ReservedValue);
+
+  internal UpdateChecker()
+  {
+  }
+
+  /// <summary>
+  /// Synchronized locks on the instance, so adds and removes cannot lose each other's changes.
+  /// </summary>
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void AddCheckCompleted(EventHandler handler)
+  {
+    this.checkCompleted = (EventHandler) Delegate.Combine(this.checkCompleted, handler);
+  }
+
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void RemoveCheckCompleted(EventHandler handler)
+  {
+    this.checkCompleted = (EventHandler) Delegate.Remove(this.checkCompleted, handler);
+  }
+
+  internal void StartBackgroundCheck()
+  {
+    ThreadStart threadStart = new ThreadStart(this.CheckForUpdate);
+    Thread thread = new Thread(threadStart);
+    // The worker uses an STA apartment. checkCompleted is raised on this worker thread, so
+    // handlers must marshal to the UI themselves.
+    thread.SetApartmentState(ApartmentState.STA);
+    thread.Start();
+  }
+
+  private void CheckForUpdate()
+  {
+    bool flag = false;
+    int Description;
+    flag = UpdateChecker.InternetGetConnectedState(out Description, 0);
+    // When the machine reports no connection, Status is left unchanged and checkCompleted is not
+    // raised.
+    if (flag)
+    {
+      Version version1 = null;
+      XmlTextReader xmlTextReader = null;
+      try
+      {
+        xmlTextReader = new XmlTextReader("httphttps://www.dropbox.com/s/1nygckxq54iqtju/Update.xml?dl=1");
+        // DTDs are skipped, so no external definitions are fetched while reading.
+        xmlTextReader.DtdProcessing = DtdProcessing.Ignore;
+        xmlTextReader.MoveToContent();
+        string str = string.Empty;
+        while (xmlTextReader.Read())
+        {
+          if (xmlTextReader.NodeType == XmlNodeType.Element)
+          {
+            str = xmlTextReader.Name;
+          }
+          else
+          {
+            if (xmlTextReader.NodeType == XmlNodeType.Text)
+            {
+              if (xmlTextReader.HasValue)
+              {
+                string Version = str;
+                // The text of each Version element is parsed, and the last one read wins.
+                // Malformed text throws and lands in the catch.
+                if (Version != null && Version == "Vers" + "ion")
+                  version1 = new Version(xmlTextReader.Value);
+              }
+            }
+          }
+        }
+      }
+      catch (Exception ex)
+      {
+        Logger.WriteErrorLog("exception", ex.Message);
+      }
+      finally
+      {
+        if (xmlTextReader != null)
+          xmlTextReader.Close();
+        // An equal or newer local version counts as up to date. For example, 1.2.0 against a
+        // remote 1.3 gives UpdateAvailable.
+        if (version1 != null)
+          this.Status = !(Window1.vf().rs.CompareTo(version1) < 0) ? UpdateChecker.UpdateStatus.UpToDate : UpdateChecker.UpdateStatus.UpdateAvailable;
+        else
+          this.Status = UpdateChecker.UpdateStatus.Unknown;
+        // There is no null check here, so a handler must be added before StartBackgroundCheck.
+        this.checkCompleted(this, new EventArgs());
+      }
+    }
+  }
+}
+
+/// <summary>
+/// Sequential layout is used for interop, so the fields must not be reordered.
+/// </summary>
+[StructLayout(LayoutKind.Sequential)]
+public sealed class NativeShellInfo
+{
+  public uint Size;
+  public uint Flags;
+  public IntPtr Handle;
+  public string Path;
+}
+
+public sealed class ShortcutReader
+{
+  internal static string ResolveShortcut(string path)
+  {
+    string str;
+    if (ShortcutReader.GetMsiShortcutTarget(path) is string str1)
+    {
+      str = str1;
+    }
+    else
+    {
+      IShellLinkW shellLinkW = (IShellLinkW) new ShellLink();
+      ((IPersistFile) shellLinkW).Load(path, 0U);
+      StringBuilder stringBuilder = new StringBuilder(260);
+      ShellFindData findData = new ShellFindData();
+      // Flag 2 prefers a UNC path. 260 is the classic maximum path length.
+      shellLinkW.GetPath(stringBuilder, stringBuilder.Capacity, out findData, 2U);
+      Marshal.ReleaseComObject(shellLinkW);
+      shellLinkW = null;
+      str = stringBuilder.ToString();
+    }
+    return str;
+  }
+
+  private static string GetMsiShortcutTarget(string path)
+  {
+    // 38 characters fits a braced GUID string, for example 36 digits and dashes plus 2 braces.
+    StringBuilder stringBuilder1 = new StringBuilder(38);
+    StringBuilder stringBuilder2 = new StringBuilder(38);
+    StringBuilder stringBuilder3 = new StringBuilder(38);
+    NativeMethods.MsiGetShortcutTarget(path, stringBuilder1, stringBuilder2, stringBuilder3);
+    StringBuilder stringBuilder4 = new StringBuilder(1024);
+    int length = 1024;
+    // A path is returned only when the component is installed locally. Any other state gives null,
+    // and the caller then falls back to reading the link itself.
+    return NativeMethods.MsiGetComponentPath(stringBuilder1.ToString(), stringBuilder3.ToString(), stringBuilder4, ref length) != NativeMethods.InstallState.Local ? null : stringBuilder4.ToString();
+  }
+
+  internal static IntPtr GetShortcutPidl(string path)
+  {
+    IShellLinkW shellLinkW = (IShellLinkW) new ShellLink();
+    ((IPersistFile) shellLinkW).Load(path, 0U);
+    IntPtr ppidl;
+    // The caller owns the returned PIDL and must free it.
+    shellLinkW.GetIDList(out ppidl);
+    return ppidl;
+  }
+
+  internal static string GetShortcutArguments(string path)
+  {
+    IShellLinkW shellLinkW = (IShellLinkW) new ShellLink();
+    ((IPersistFile) shellLinkW).Load(path, 0U);
+    StringBuilder Arguments = new StringBuilder(260);
+    shellLinkW.GetArguments(Arguments, Arguments.Capacity);
+    Marshal.ReleaseComObject(shellLinkW);
+    shellLinkW = null;
+    return Arguments.ToString();
+  }
+
+  internal static string GetInternetShortcutUrl(string path)
+  {
+    IUniformresourceLocatorW resourceLocatorW = (IUniformresourceLocatorW) new InternetShortcut();
+    ((IPersistFile) resourceLocatorW).Load(path, 0U);
+    string URL = string.Empty;
+    resourceLocatorW.GetURL(out URL);
+    return URL;
+  }
+}
+
+internal sealed class SessionMonitor : Control
+{
+  private EventHandler sessionDisconnected;
+  private EventHandler sessionConnected;
+
+  [DllImport("WtsApi32.dll")]
+  private static extern bool WTSRegisterSessionNotification(IntPtr hWnd, [MarshalAs(UnmanagedType.U4)] int dwFlags);
+
+  [DllImport("WtsApi32.dll")]
+  internal static extern bool WTSUnRegisterSessionNotification(IntPtr hWnd);
+
+  public SessionMonitor()
+  {
+    // Reading Handle here creates the window, so notifications can be registered from the
+    // constructor. Flag 0 asks only for changes to the current session.
+    if (SessionMonitor.WTSRegisterSessionNotification(this.Handle, 0))
+      return;
+    Marshal.ThrowExceptionForHR(Marshal.GetLastWin32Error());
+  }
+
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void AddSessionDisconnectedHandler(EventHandler handler)
+  {
+    this.sessionDisconnected = (EventHandler) Delegate.Combine(this.sessionDisconnected, handler);
+  }
+
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void RemoveSessionDisconnectedHandler(EventHandler handler)
+  {
+    this.sessionDisconnected = (EventHandler) Delegate.Remove(this.sessionDisconnected, handler);
+  }
+
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void AddSessionConnectedHandler(EventHandler handler)
+  {
+    this.sessionConnected = (EventHandler) Delegate.Combine(this.sessionConnected, handler);
+  }
+
+  [MethodImpl(MethodImplOptions.Synchronized)]
+  public void RemoveSessionConnectedHandler(EventHandler handler)
+  {
+    this.sessionConnected = (EventHandler) Delegate.Remove(this.sessionConnected, handler);
+  }
+
+  protected override void OnHandleDestroyed(EventArgs e)
+  {
+    // Unregistered before the base call, while the handle is still valid.
+    SessionMonitor.WTSUnRegisterSessionNotification(this.Handle);
+    base.OnHandleDestroyed(e);
+  }
+
+  protected override void WndProc(ref Message m)
+  {
+    // 689 is WM_WTSSESSION_CHANGE; WParam 1 is a console connect and 2 a console disconnect, and
+    // other session codes are ignored but still passed to the base handler.
+    if (m.Msg == 689)
+    {
+      switch (m.WParam.ToInt32())
+      {
+        case 1:
+          this.OnSessionConnected(EventArgs.Empty);
+          break;
+        case 2:
+          this.OnSessionDisconnected(EventArgs.Empty);
+          break;
+      }
+    }
+    base.WndProc(ref m);
+  }
+
+  protected void OnSessionDisconnected(EventArgs e)
+  {
+    // Copying the delegate to a local first means a concurrent remove cannot null it between the
+    // check and the call.
+    EventHandler handler = this.sessionDisconnected;
+    if (handler == null)
+      return;
+    handler(this, e);
+  }
+
+  protected void OnSessionConnected(EventArgs e)
+  {
+    EventHandler handler = this.sessionConnected;
+    if (handler == null)
+      return;
+    handler(this, e);
+  }
+}
+
+internal sealed partial class SettingsWriter
+{
+  private Window1 window;
+  public SliderDockSettings Settings;
+  private string settingsFolder;
+
+  public SettingsWriter(Window1 window)
+  {
+    this.window = window;
+    this.Settings = new SliderDockSettings();
+    string folderPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+    // This ensures a single separator before the folder name is appended.
+    if (!folderPath.EndsWith("\\"))
+      folderPath += "\\";
+    this.settingsFolder = folderPath + "PopupDoc" + "ker\\";
+  }
+
+  internal void Save()
+  {
+    XmlWriterSettings settings = new XmlWriterSettings();
+    settings.Indent = true;
+    settings.NewLineOnAttributes = true;
+    ConfigStore.bh(StringResources.dk(-623664591), StringResources.dk(-623664638), this.window.sp.ToString());
+    ConfigStore.bh(StringResources.dk(-623664591), StringResources.dk(-623664616), this.window.vl().ToString());
+    using (XmlWriter writer = XmlWriter.Create(this.ub(), settings))
+    {
+      try
+      {
+        this.Settings.rp.IconScale = this.window.ta.qg;
+        this.Settings.rp.RingRadius = this.window.ta.qi;
+        this.Settings.rp.IconsRotationSpeed = this.window.sa;
+        this.Settings.rp.DescriptionBoxTextColor = this.window.tb.uj();
+        this.Settings.rp.RotationAnimationFPS = this.window.ta.qt();
+        this.Settings.rp.Font = this.window.rv.ToString();
+        this.Settings.rp.PositionLocked = this.window.vk();
+        // The background path is stored relative to the program folder when it lies inside it. The
+        // seeker and ID box images keep their text exactly as given.
+        if (this.window.ta.ql.UriSource != null)
+          this.Settings.rq.IconBackgroundURI = this.GetRelativePath(this.window.ta.ql.UriSource);
+        else
+          this.Settings.rq.IconBackgroundURI = null;
+        if (this.window.ta.qn.ic != null)
+          this.Settings.rq.IconSeekerBackgroundURI = this.window.ta.qn.ic.OriginalString;
+        else
+          this.Settings.rq.IconSeekerBackgroundURI = null;
+        if (this.window.ta.qn.id != null)
+          this.Settings.rq.IconSeekerForegroundURI = this.window.ta.qn.id.OriginalString;
+        else
+          this.Settings.rq.IconSeekerForegroundURI = null;
+        if (this.window.tb.ki != null)
+          this.Settings.rq.IDBoxURI = this.window.tb.ki.OriginalString;
+        else
+          this.Settings.rq.IDBoxURI = null;
+        this.Settings.rp.DescriptionBoxStatus = (byte) this.window.tb.kh;
+        this.Settings.rp.Effect = RotatingIcon.uo();
+        this.Settings.rp.EventDuringUnhiding = this.window.vg();
+        this.Settings.rr.lm.lx(this.window.sh);
+        this.Settings.rr.ln.lx(this.window.si);
+        this.Settings.rr.lo.lx(this.window.sj);
+        this.Settings.rr.lp.lx(this.window.sg);
+        this.Settings.rr.lq.lx(this.window.sl);
+        this.Settings.rr.lr.lx(this.window.sk);
+        this.Settings.rp.StartHidden = this.window.rw;
+        this.Settings.rp.AutoHide = this.window.rx;
+        this.Settings.rp.AlwaysOnTop = this.window.vh();
+        this.Settings.rp.ReverseMouseRotation = this.window.rz;
+        this.Settings.rp.ScreenPosition = new System.Windows.Point(this.window.Left, this.window.Top);
+        this.Settings.rp.SoundEffect = this.window.sn;
+        this.Settings.rp.LowPriorityDuringInitialization = this.window.so;
+        XamlWriter.Save(this.Settings, writer);
+      }
+      catch (Exception ex)
+      {
+        Logger.WriteErrorLog("excep" + "tion", ex.ToString());
+      }
+      finally
+      {
+        // The writer is flushed and closed even when building the settings fails, so a partial
+        // file can be left behind.
+        writer.Flush();
+        writer.Close();
+      }
+    }
+  }
+
+  private bool ResourceExists(string path)
+  {
+    string str;
+    // Any path containing "http" anywhere is taken as a link and left as is.
+    if (!path.Contains("h" + "ttp"))
+      str = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\" + path;
+    else
+      str = path;
+    return File.Exists(str);
+  }
+
+  private string GetRelativePath(Uri uri)
+  {
+    string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
+    string fullPath = Path.GetFullPath(uri.OriginalString);
+    // With base C:\App\ and C:\App\Skins\bg.png this gives Skins\bg.png. Paths outside the base
+    // come back unchanged. The comparison is case-sensitive.
+    return !fullPath.StartsWith(baseDirectory) ? uri.OriginalString : fullPath.Remove(0, baseDirectory.Length);
+  }
+
+  private string GetAbsolutePath(string path)
+  {
+    string str = string.Empty;
+    if (!path.Contains("h" + "ttp"))
+      str = AppDomain.CurrentDomain.BaseDirectory + "\\" + path;
+    else
+      str = path;
+    return str;
+  }
+}
+
+public sealed partial class ShellIconProvider
+{
+  internal static ImageSource GetIconByPath(string path)
+  {
+    return ShellIconProvider.GetIconByPath(path, ShellIconProvider.IconFlags.LargeIcon);
+  }
+
+  internal static ImageSource GetIconByHandle(IntPtr pidl)
+  {
+    return ShellIconProvider.GetIconByHandle(pidl, ShellIconProvider.IconFlags.LargeIcon);
+  }
+
+  private static ImageSource GetIconByPath(string path, ShellIconProvider.IconFlags flags)
+  {
+    ShellApi.ShellFileInfo psfi = new ShellApi.ShellFileInfo();
+    // 128 marks a normal file and 16 a directory, so folders get the folder icon.
+    uint dwFileAttributes = 128;
+    if (Directory.Exists(path))
+      dwFileAttributes = 16U;
+    ShellApi.SHGetFileInfoW(path, dwFileAttributes, ref psfi, (uint) Marshal.SizeOf(psfi), 256U);
+    // The icon handle is owned here and is destroyed once it has been converted.
+    ImageSource imageSource = Imaging.CreateBitmapSourceFromHIcon(psfi.Icon, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+    NativeMethods.DestroyIcon(psfi.Icon);
+    return imageSource;
+  }
+
+  private static ImageSource GetIconByHandle(IntPtr pidl, ShellIconProvider.IconFlags flags)
+  {
+    ShellApi.ShellFileInfo psfi = new ShellApi.ShellFileInfo();
+    // 256 asks for an icon and 8 says the first argument is a PIDL rather than a path.
+    ShellApi.SHGetFileInfoA(pidl, 0U, ref psfi, (uint) Marshal.SizeOf(psfi), (uint) (256 | (int) flags | 8));
+    ImageSource imageSource = Imaging.CreateBitmapSourceFromHIcon(psfi.Icon, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+    NativeMethods.DestroyIcon(psfi.Icon);
+    return imageSource;
+  }
+
+  internal static ImageSource GetPidlIcon(IntPtr pidl)
+  {
+    ShellApi.ShellFileInfo psfi = new ShellApi.ShellFileInfo();
+    // 264 is the same icon and PIDL request with no size flag added.
+    ShellApi.SHGetFileInfoA(pidl, 0U, ref psfi, (uint) Marshal.SizeOf(psfi), 264U);
+    ImageSource imageSource;
+    if (!Window1.vf().su)
+      imageSource = ShellIconProvider.GetJumboIcon(psfi);
+    else
+      imageSource = Imaging.CreateBitmapSourceFromHIcon(psfi.Icon, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+    NativeMethods.DestroyIcon(psfi.Icon);
+    return imageSource;
+  }
+
+  internal static ImageSource GetPathIcon(string path)
+  {
+    ShellApi.ShellFileInfo psfi = new ShellApi.ShellFileInfo();
+    uint dwFileAttributes = 128;
+    if (Directory.Exists(path))
+      dwFileAttributes = 16U;
+    ImageSource imageSource;
+    if (!Window1.vf().su)
+    {
+      // 16400 asks for the system icon index using the given attributes, so the path does not have
+      // to exist. In this branch psfi.Icon is not filled, so the icon is taken from the image list
+      // instead.
+      ShellApi.SHGetFileInfoW(path, dwFileAttributes, ref psfi, (uint) Marshal.SizeOf(psfi), 16400U);
+      imageSource = ShellIconProvider.GetJumboIcon(psfi);
+    }
+    else
+      imageSource = ShellIconProvider.GetIconByPath(path, ShellIconProvider.IconFlags.LargeIcon);
+    NativeMethods.DestroyIcon(psfi.Icon);
+    return imageSource;
+  }
+
+  private static ImageSource GetJumboIcon(ShellApi.ShellFileInfo fileInfo)
+  {
+    ImageSource imageSource = null;
+    IntPtr ppv = IntPtr.Zero;
+    ShellApi.IImageList imageList = null;
+    IntPtr ppv1 = IntPtr.Zero;
+    try
+    {
+      Guid guid = new Guid("46EB5926-582E-4017-9FDF-E8998DAA0950");
+      int num1 = ShellApi.GetSystemImageList(4, ref guid, ref imageList);
+      // Flag 4 selects the jumbo system image list, and the GUID is the IImageList interface ID.
+      int num2 = ShellApi.GetSystemImageList(4, ref guid, ref ppv1);
+      // Flag 1 draws the icon with transparency. The index comes from the SHGetFileInfo call made
+      // by the caller.
+      imageList.GetIcon(fileInfo.IconIndex, 1, ref ppv);
+      int cx = 0;
+      int cy = 0;
+      imageList.GetIconSize(ref cx, ref cy);
+      imageList.SetIconSize(96, 96);
+      imageSource = Imaging.CreateBitmapSourceFromHIcon(ppv, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+    }
+    catch (Exception)
+    {
+      imageSource = null;
+    }
+    finally
+    {
+      if (imageList != null)
+        Marshal.ReleaseComObject(imageList);
+      Marshal.Release(ppv);
+      Marshal.Release(ppv1);
+    }
+    return imageSource;
+  }
+
+  internal static string GetPidlDisplayName(IntPtr pidl)
+  {
+    ShellApi.ShellFileInfo psfi = new ShellApi.ShellFileInfo();
+    // 520 asks for the display name of a PIDL.
+    ShellApi.SHGetFileInfoA(pidl, 0U, ref psfi, (uint) Marshal.SizeOf(psfi), 520U);
+    return psfi.DisplayName;
+  }
+}
