@@ -4,6 +4,11 @@ using System.Text;
 
 public sealed partial class NativeMethods
 {
+	public enum InstallState
+	{
+		Local = 3
+	}
+
 	[DllImport("User32.dll")]
 	public static extern int DestroyIcon(IntPtr pIcon);
 

@@ -4,6 +4,21 @@ using System.Text;
 
 public sealed partial class ShellFolderInterop
 {
+	[Flags]
+	public enum AttributeFlags : uint
+	{
+	}
+
+	[Flags]
+	public enum EnumFlags : uint
+	{
+	}
+
+	[Flags]
+	public enum NameFlags : uint
+	{
+	}
+
 	/// <summary>
 	/// This copies the name into pszBuf and frees an OLE string held in pstr, so convert each
 	/// StrRet only once.

@@ -5,6 +5,13 @@ using System.Media;
 
 public sealed class SoundEffectPlayer
 {
+	[Flags]
+	internal enum SoundFlags : uint
+	{
+		SND_ASYNC = 0x1,
+		SND_MEMORY = 0x4
+	}
+
 	[DllImport("winmm.dll", SetLastError = true)]
 	internal static extern bool PlaySound(byte[] pszSound, UIntPtr hmod, uint fdwSound);
 

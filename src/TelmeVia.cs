@@ -19,6 +19,13 @@ internal sealed partial class UpdateChecker
   internal UpdateChecker.UpdateStatus Status;
   private EventHandler checkCompleted;
 
+  internal enum UpdateStatus
+  {
+    UpToDate,
+    UpdateAvailable,
+    Unknown
+  }
+
   [DllImport("wininet.dll")]
   private static extern bool InternetGetConnectedState(out int Description, int ReservedValue);
 
@@ -102,7 +109,7 @@ internal sealed partial class UpdateChecker
         // An equal or newer local version counts as up to date. For example, 1.2.0 against a
         // remote 1.3 gives UpdateAvailable.
         if (version1 != null)
-          this.Status = !(Window1.vf().rs.CompareTo(version1) < 0) ? UpdateChecker.UpdateStatus.UpToDate : UpdateChecker.UpdateStatus.UpdateAvailable;
+          this.Status = !(Window1.PriVars().version.CompareTo(version1) < 0) ? UpdateChecker.UpdateStatus.UpToDate : UpdateChecker.UpdateStatus.UpdateAvailable;
         else
           this.Status = UpdateChecker.UpdateStatus.Unknown;
         // There is no null check here, so a handler must be added before StartBackgroundCheck.
@@ -215,6 +222,11 @@ internal sealed class SessionMonitor : Control
 
 public sealed partial class ShellIconProvider
 {
+  internal enum IconFlags
+  {
+    LargeIcon = 0
+  }
+
   internal static ImageSource GetIconByPath(string path)
   {
     return ShellIconProvider.GetIconByPath(path, ShellIconProvider.IconFlags.LargeIcon);
@@ -255,7 +267,7 @@ public sealed partial class ShellIconProvider
     // 264 is the same icon and PIDL request with no size flag added.
     ShellApi.SHGetFileInfoA(pidl, 0U, ref psfi, (uint) Marshal.SizeOf(psfi), 264U);
     ImageSource imageSource;
-    if (!Window1.vf().su)
+    if (!Window1.PriVars().su)
       imageSource = ShellIconProvider.GetJumboIcon(psfi);
     else
       imageSource = Imaging.CreateBitmapSourceFromHIcon(psfi.Icon, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
@@ -270,7 +282,7 @@ public sealed partial class ShellIconProvider
     if (Directory.Exists(path))
       dwFileAttributes = 16U;
     ImageSource imageSource;
-    if (!Window1.vf().su)
+    if (!Window1.PriVars().su)
     {
       // 16400 asks for the system icon index using the given attributes, so the path does not have
       // to exist. In this branch psfi.Icon is not filled, so the icon is taken from the image list

@@ -16,7 +16,7 @@ namespace SliderDock {
             Closed += new EventHandler(App_CleanRAM);
             this.Topmost = true;
 
-            versionText.Text = "Version " + Window1.updateManager().TestVersion2.ToString();
+            versionText.Text = "Version " + Window1.PriVars().version.ToString();
             updateChecker = new UpdateChecker();
             updateChecker.AddCheckCompleted(new EventHandler(OnUpdateCheckCompleted));
         }
@@ -49,14 +49,12 @@ namespace SliderDock {
         }
 
         private void Button_Click(object sender, RoutedEventArgs e) {
-            Window1.updateManager().CheckForUpdate();
             updateChecker.StartBackgroundCheck();
         }
 
         private void OnUpdateCheckCompleted(object sender, EventArgs e) {
-            Window1.updateManager().CheckForUpdate();
             string url = "";
-            if (updateChecker.Status == UpdateChecker.UpdateStatus.ApplicationOutDated) {
+            if (updateChecker.Status == UpdateChecker.UpdateStatus.UpdateAvailable) {
                 // An owner WinForms form with TopMost keeps the message box above this Topmost
                 // window.
                 System.Windows.Forms.Form parent = new System.Windows.Forms.Form();
@@ -67,9 +65,9 @@ namespace SliderDock {
                 if (System.Windows.Forms.DialogResult.Yes == System.Windows.Forms.MessageBox.Show(parent, messageBoxText, caption, System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Asterisk)) {
                     Process.Start(url);
                 }
-            } else if (updateChecker.Status == UpdateChecker.UpdateStatus.ApplicationUpToDate) {
+            } else if (updateChecker.Status == UpdateChecker.UpdateStatus.UpToDate) {
                 System.Windows.Forms.MessageBox.Show(new System.Windows.Forms.Form() { TopMost = true }, "No new updates available.");
-            } else if (updateChecker.Status == UpdateChecker.UpdateStatus.AttemptFailed) {
+            } else if (updateChecker.Status == UpdateChecker.UpdateStatus.Unknown) {
                 System.Windows.Forms.MessageBox.Show(new System.Windows.Forms.Form() { TopMost = true }, "Attempt failed, try later.");
             }
         }
