@@ -71,7 +71,7 @@ internal sealed partial class UpdateChecker
       XmlTextReader xmlTextReader = null;
       try
       {
-        xmlTextReader = new XmlTextReader("httphttps://www.dropbox.com/s/1nygckxq54iqtju/Update.xml?dl=1");
+        xmlTextReader = new XmlTextReader("https://www.dropbox.com/s/1nygckxq54iqtju/Update.xml?dl=1");
         // DTDs are skipped, so no external definitions are fetched while reading.
         xmlTextReader.DtdProcessing = DtdProcessing.Ignore;
         xmlTextReader.MoveToContent();

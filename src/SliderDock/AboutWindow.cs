@@ -53,7 +53,7 @@ namespace SliderDock {
         }
 
         private void OnUpdateCheckCompleted(object sender, EventArgs e) {
-            string url = "";
+            string url = "https://docs.example/sliderdock/wiki/Customization";
             if (updateChecker.Status == UpdateChecker.UpdateStatus.UpdateAvailable) {
                 // An owner WinForms form with TopMost keeps the message box above this Topmost
                 // window.
