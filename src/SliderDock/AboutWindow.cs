@@ -7,6 +7,8 @@ namespace SliderDock {
     using System.Windows.Controls;
 
     public sealed partial class AboutWindow : Window {
+        private const string WikiUrl = "https://docs.example/sliderdock/wiki/Customization";
+
         private UpdateChecker updateChecker;
 
         public AboutWindow() {
@@ -31,7 +33,7 @@ namespace SliderDock {
         /// Shared by the Wiki and Customization links, so both open the same page.
         /// </summary>
         private void Hyperlink_source(object sender, RoutedEventArgs e) {
-            Process.Start("https://docs.example/sliderdock/wiki/Customization");
+            Process.Start(WikiUrl);
         }
 
         private void Hyperlink_author(object sender, RoutedEventArgs e) {
@@ -53,7 +55,7 @@ namespace SliderDock {
         }
 
         private void OnUpdateCheckCompleted(object sender, EventArgs e) {
-            string url = "https://docs.example/sliderdock/wiki/Customization";
+            string url = WikiUrl;
             if (updateChecker.Status == UpdateChecker.UpdateStatus.UpdateAvailable) {
                 // An owner WinForms form with TopMost keeps the message box above this Topmost
                 // window.
