@@ -7,11 +7,11 @@ using System.Text;
 public sealed class ShellApi
 {
 	/// <summary>
-	/// Field order and sizes must match the native shell file info record. The two strings are
-	/// fixed inline buffers of 256 and 80 characters, so the size passed as cbFileInfo must be
+	/// Field order and sizes must match the native wide shell file info record. The two strings are
+	/// fixed inline buffers of 260 and 80 wide characters, so the size passed as cbFileInfo must be
 	/// Marshal.SizeOf of this struct.
 	/// </summary>
-	[StructLayout(LayoutKind.Sequential)]
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
 	public struct ShellFileInfo
 	{
 		public IntPtr Icon;
@@ -20,7 +20,7 @@ public sealed class ShellApi
 
 		public uint Attributes;
 
-		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 256)]
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
 		public string DisplayName;
 
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 80)]
@@ -268,7 +268,7 @@ public sealed class ShellApi
 	/// The path is a raw pointer, so the caller owns its encoding and lifetime.
 	/// </summary>
 	[DllImport("Shell32.dll")]
-	internal static extern IntPtr SHGetFileInfoA(IntPtr pszPath, uint dwFileAttributes, ref ShellApi.ShellFileInfo psfi, uint cbFileInfo, uint uFlags);
+	internal static extern IntPtr SHGetFileInfoW(IntPtr pszPath, uint dwFileAttributes, ref ShellApi.ShellFileInfo psfi, uint cbFileInfo, uint uFlags);
 
 	[DllImport("Shell32.dll", CharSet = CharSet.Auto)]
 	internal static extern int SHGetDesktopFolder(out IntPtr ppshf);

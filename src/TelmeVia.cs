@@ -255,7 +255,7 @@ public sealed partial class ShellIconProvider
   {
     ShellApi.ShellFileInfo psfi = new ShellApi.ShellFileInfo();
     // 256 asks for an icon and 8 says the first argument is a PIDL rather than a path.
-    ShellApi.SHGetFileInfoA(pidl, 0U, ref psfi, (uint) Marshal.SizeOf(psfi), (uint) (256 | (int) flags | 8));
+    ShellApi.SHGetFileInfoW(pidl, 0U, ref psfi, (uint) Marshal.SizeOf(psfi), (uint) (256 | (int) flags | 8));
     ImageSource imageSource = Imaging.CreateBitmapSourceFromHIcon(psfi.Icon, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
     NativeMethods.DestroyIcon(psfi.Icon);
     return imageSource;
@@ -265,7 +265,7 @@ public sealed partial class ShellIconProvider
   {
     ShellApi.ShellFileInfo psfi = new ShellApi.ShellFileInfo();
     // 264 is the same icon and PIDL request with no size flag added.
-    ShellApi.SHGetFileInfoA(pidl, 0U, ref psfi, (uint) Marshal.SizeOf(psfi), 264U);
+    ShellApi.SHGetFileInfoW(pidl, 0U, ref psfi, (uint) Marshal.SizeOf(psfi), 264U);
     ImageSource imageSource;
     if (!Window1.PriVars().su)
       imageSource = ShellIconProvider.GetJumboIcon(psfi);
@@ -335,7 +335,7 @@ public sealed partial class ShellIconProvider
   {
     ShellApi.ShellFileInfo psfi = new ShellApi.ShellFileInfo();
     // 520 asks for the display name of a PIDL.
-    ShellApi.SHGetFileInfoA(pidl, 0U, ref psfi, (uint) Marshal.SizeOf(psfi), 520U);
+    ShellApi.SHGetFileInfoW(pidl, 0U, ref psfi, (uint) Marshal.SizeOf(psfi), 520U);
     return psfi.DisplayName;
   }
 }
