@@ -178,10 +178,13 @@ public sealed class ShellApi
 		int DragMove(int x, int y);
 
 		[PreserveSig]
-		int SetDragCursorImage(ref ShellApi.IImageList punk, int iDrag, int dxHotspot, int dyHotspot);
+		int SetDragCursorImage(ShellApi.IImageList punk, int iDrag, int dxHotspot, int dyHotspot);
 
 		[PreserveSig]
 		int DragShowNolock(int fShow);
+
+		[PreserveSig]
+		int GetDragImage(ref Point ppt, ref Point pptHotspot, ref Guid riid, ref IntPtr ppv);
 
 		[PreserveSig]
 		int GetItemFlags(int i, ref int dwFlags);
