@@ -238,22 +238,22 @@ public sealed class ShellApi
 		int EnumObjects(IntPtr hwnd, int grfFlags, out IntPtr ppenumIDList);
 
 		[PreserveSig]
-		int BindToObject(IntPtr pidl, IntPtr pbc, Guid riid, out IntPtr ppv);
+		int BindToObject(IntPtr pidl, IntPtr pbc, ref Guid riid, out IntPtr ppv);
 
 		[PreserveSig]
-		int BindToStorage(IntPtr pidl, IntPtr pbc, Guid riid, out IntPtr ppv);
+		int BindToStorage(IntPtr pidl, IntPtr pbc, ref Guid riid, out IntPtr ppv);
 
 		[PreserveSig]
 		int CompareIDs(int lParam, IntPtr pidl1, IntPtr pidl2);
 
 		[PreserveSig]
-		int CreateViewObject(IntPtr hwndOwner, Guid riid, out IntPtr ppv);
+		int CreateViewObject(IntPtr hwndOwner, ref Guid riid, out IntPtr ppv);
 
 		[PreserveSig]
 		int GetAttributesOf(uint cidl, [MarshalAs(UnmanagedType.LPArray, SizeConst = 0)] IntPtr[] apidl, ref uint rgfInOut);
 
 		[PreserveSig]
-		int GetUIObjectOf(IntPtr hwndOwner, uint cidl, IntPtr[] apidl, Guid riid, ref uint rgfReserved, out IntPtr ppv);
+		int GetUIObjectOf(IntPtr hwndOwner, uint cidl, IntPtr[] apidl, ref Guid riid, ref uint rgfReserved, out IntPtr ppv);
 
 		[PreserveSig]
 		int GetDisplayNameOf(IntPtr pidl, uint uFlags, out ShellApi.StrRet pName);

@@ -51,7 +51,7 @@ public sealed partial class ShellFolderInterop
 		int CompareIDs(IntPtr lParam, IntPtr pidl1, IntPtr pidl2);
 
 		[PreserveSig]
-		int CreateViewObject(IntPtr hwndOwner, Guid riid, out IntPtr ppv);
+		int CreateViewObject(IntPtr hwndOwner, ref Guid riid, out IntPtr ppv);
 
 		[PreserveSig]
 		int GetAttributesOf(uint cidl, [MarshalAs(UnmanagedType.LPArray, SizeConst = 0)] IntPtr[] apidl, ref AttributeFlags rgfInOut);
