@@ -325,7 +325,7 @@ public sealed partial class ShellIconProvider
     {
       if (imageList != null)
         Marshal.ReleaseComObject(imageList);
-      Marshal.Release(ppv);
+      NativeMethods.DestroyIcon(ppv);
       Marshal.Release(ppv1);
     }
     return imageSource;
