@@ -32,7 +32,7 @@ public sealed partial class NativeMethods
 	/// Passing -1 for both sizes asks Windows to trim the process working set.
 	/// </summary>
 	[DllImport("kernel32.dll")]
-	internal static extern bool SetProcessWorkingSetSize(IntPtr pProcess, int dwMinimumWorkingSetSize, int dwMaximumWorkingSetSize);
+	internal static extern bool SetProcessWorkingSetSize(IntPtr pProcess, IntPtr dwMinimumWorkingSetSize, IntPtr dwMaximumWorkingSetSize);
 
 	/// <summary>
 	/// Use read-modify-write: change only the needed bits of the value from GetWindowLong and write

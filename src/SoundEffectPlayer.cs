@@ -29,9 +29,10 @@ public sealed class SoundEffectPlayer
 		}
 		try
 		{
-			soundstream = File.Open(soundpath, FileMode.Open);
+			soundstream = File.Open(soundpath, FileMode.Open, FileAccess.Read);
 			byte[] data = new byte[soundstream.Length];
 			soundstream.Read(data, 0, (int)soundstream.Length);
+			soundstream.Close();
 			SoundData = data;
 		}
 		catch (Exception)

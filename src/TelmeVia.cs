@@ -136,7 +136,7 @@ internal sealed class SessionMonitor : Control
   private EventHandler sessionDisconnected;
   private EventHandler sessionConnected;
 
-  [DllImport("WtsApi32.dll")]
+  [DllImport("WtsApi32.dll", SetLastError = true)]
   private static extern bool WTSRegisterSessionNotification(IntPtr hWnd, [MarshalAs(UnmanagedType.U4)] int dwFlags);
 
   [DllImport("WtsApi32.dll")]
@@ -148,7 +148,7 @@ internal sealed class SessionMonitor : Control
     // constructor. Flag 0 asks only for changes to the current session.
     if (SessionMonitor.WTSRegisterSessionNotification(this.Handle, 0))
       return;
-    Marshal.ThrowExceptionForHR(Marshal.GetLastWin32Error());
+    Marshal.ThrowExceptionForHR(Marshal.GetHRForLastWin32Error());
   }
 
   [MethodImpl(MethodImplOptions.Synchronized)]

@@ -46,7 +46,7 @@ namespace SliderDock {
                 GC.WaitForPendingFinalizers();
                 // Passing -1 for both sizes asks Windows to remove as many pages as possible from
                 // the working set; the result is ignored and errors are swallowed.
-                bool success = NativeMethods.SetProcessWorkingSetSize(Process.GetCurrentProcess().Handle, -1, -1);
+                bool success = NativeMethods.SetProcessWorkingSetSize(Process.GetCurrentProcess().Handle, new IntPtr(-1), new IntPtr(-1));
             } catch { }
         }
 

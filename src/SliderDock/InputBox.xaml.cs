@@ -20,8 +20,8 @@ namespace SliderDock {
     }
 
     public void ShowAndFocus() {
-      ShowDialog();
       InputTextBox.Focus();
+      ShowDialog();
     }
 
     private void OkButton_Click(object sender, RoutedEventArgs e) {
