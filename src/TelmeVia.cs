@@ -267,7 +267,7 @@ public sealed partial class ShellIconProvider
     // 264 is the same icon and PIDL request with no size flag added.
     ShellApi.SHGetFileInfoW(pidl, 0U, ref psfi, (uint) Marshal.SizeOf(psfi), 264U);
     ImageSource imageSource;
-    if (!Window1.PriVars().su)
+    if (!Window1.PriVars().useLargeIcons)
       imageSource = ShellIconProvider.GetJumboIcon(psfi);
     else
       imageSource = Imaging.CreateBitmapSourceFromHIcon(psfi.Icon, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
@@ -282,7 +282,7 @@ public sealed partial class ShellIconProvider
     if (Directory.Exists(path))
       dwFileAttributes = 16U;
     ImageSource imageSource;
-    if (!Window1.PriVars().su)
+    if (!Window1.PriVars().useLargeIcons)
     {
       // 16400 asks for the system icon index using the given attributes, so the path does not have
       // to exist. In this branch psfi.Icon is not filled, so the icon is taken from the image list

@@ -9,7 +9,7 @@ namespace SliderDock {
         internal Version version = Assembly.GetExecutingAssembly().GetName().Version;
 
         // Read by ShellIconProvider: false takes the jumbo system image list.
-        internal bool su;
+        internal bool useLargeIcons;
 
         public Window1() {
             InitializeComponent();
