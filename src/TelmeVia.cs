@@ -50,8 +50,7 @@ internal sealed partial class UpdateChecker
 
   internal void StartBackgroundCheck()
   {
-    ThreadStart threadStart = new ThreadStart(this.CheckForUpdate);
-    Thread thread = new Thread(threadStart);
+    Thread thread = new Thread(this.CheckForUpdate);
     // The worker uses an STA apartment. checkCompleted is raised on this worker thread, so
     // handlers must marshal to the UI themselves.
     thread.SetApartmentState(ApartmentState.STA);
@@ -60,14 +59,12 @@ internal sealed partial class UpdateChecker
 
   private void CheckForUpdate()
   {
-    bool flag = false;
     int Description;
-    flag = UpdateChecker.InternetGetConnectedState(out Description, 0);
     // When the machine reports no connection, Status is left unchanged and checkCompleted is not
     // raised.
-    if (flag)
+    if (UpdateChecker.InternetGetConnectedState(out Description, 0))
     {
-      Version version1 = null;
+      Version remoteVersion = null;
       XmlTextReader xmlTextReader = null;
       try
       {
@@ -75,12 +72,12 @@ internal sealed partial class UpdateChecker
         // DTDs are skipped, so no external definitions are fetched while reading.
         xmlTextReader.DtdProcessing = DtdProcessing.Ignore;
         xmlTextReader.MoveToContent();
-        string str = string.Empty;
+        string elementName = string.Empty;
         while (xmlTextReader.Read())
         {
           if (xmlTextReader.NodeType == XmlNodeType.Element)
           {
-            str = xmlTextReader.Name;
+            elementName = xmlTextReader.Name;
           }
           else
           {
@@ -88,11 +85,10 @@ internal sealed partial class UpdateChecker
             {
               if (xmlTextReader.HasValue)
               {
-                string Version = str;
                 // The text of each Version element is parsed, and the last one read wins.
                 // Malformed text throws and lands in the catch.
-                if (Version != null && Version == "Vers" + "ion")
-                  version1 = new Version(xmlTextReader.Value);
+                if (elementName == "Version")
+                  remoteVersion = new Version(xmlTextReader.Value);
               }
             }
           }
@@ -108,8 +104,8 @@ internal sealed partial class UpdateChecker
           xmlTextReader.Close();
         // An equal or newer local version counts as up to date. For example, 1.2.0 against a
         // remote 1.3 gives UpdateAvailable.
-        if (version1 != null)
-          this.Status = !(Window1.PriVars().version.CompareTo(version1) < 0) ? UpdateChecker.UpdateStatus.UpToDate : UpdateChecker.UpdateStatus.UpdateAvailable;
+        if (remoteVersion != null)
+          this.Status = !(Window1.PriVars().version.CompareTo(remoteVersion) < 0) ? UpdateChecker.UpdateStatus.UpToDate : UpdateChecker.UpdateStatus.UpdateAvailable;
         else
           this.Status = UpdateChecker.UpdateStatus.Unknown;
         // There is no null check here, so a handler must be added before StartBackgroundCheck.
