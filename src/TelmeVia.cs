@@ -295,23 +295,23 @@ public sealed partial class ShellIconProvider
   private static ImageSource GetJumboIcon(ShellApi.ShellFileInfo fileInfo)
   {
     ImageSource imageSource = null;
-    IntPtr ppv = IntPtr.Zero;
+    IntPtr iconHandle = IntPtr.Zero;
     ShellApi.IImageList imageList = null;
-    IntPtr ppv1 = IntPtr.Zero;
+    IntPtr imageListHandle = IntPtr.Zero;
     try
     {
-      Guid guid = new Guid("46EB5926-582E-4017-9FDF-E8998DAA0950");
-      int num1 = ShellApi.GetSystemImageList(4, ref guid, ref imageList);
+      Guid guid = typeof(ShellApi.IImageList).GUID;
+      ShellApi.GetSystemImageList(4, ref guid, ref imageList);
       // Flag 4 selects the jumbo system image list, and the GUID is the IImageList interface ID.
-      int num2 = ShellApi.GetSystemImageList(4, ref guid, ref ppv1);
+      ShellApi.GetSystemImageList(4, ref guid, ref imageListHandle);
       // Flag 1 draws the icon with transparency. The index comes from the SHGetFileInfo call made
       // by the caller.
-      imageList.GetIcon(fileInfo.IconIndex, 1, ref ppv);
+      imageList.GetIcon(fileInfo.IconIndex, 1, ref iconHandle);
       int cx = 0;
       int cy = 0;
       imageList.GetIconSize(ref cx, ref cy);
       imageList.SetIconSize(96, 96);
-      imageSource = Imaging.CreateBitmapSourceFromHIcon(ppv, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+      imageSource = Imaging.CreateBitmapSourceFromHIcon(iconHandle, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
     }
     catch (Exception)
     {
@@ -321,8 +321,8 @@ public sealed partial class ShellIconProvider
     {
       if (imageList != null)
         Marshal.ReleaseComObject(imageList);
-      NativeMethods.DestroyIcon(ppv);
-      Marshal.Release(ppv1);
+      NativeMethods.DestroyIcon(iconHandle);
+      Marshal.Release(imageListHandle);
     }
     return imageSource;
   }
