@@ -52,7 +52,7 @@ public sealed class SoundEffectPlayer
 		FreeData();
 		// The buffer stays pinned during async playback. It is released only by the next Play or a
 		// SoundData change.
-		memoryHandle = new GCHandle?(GCHandle.Alloc(SoundData, GCHandleType.Pinned));
+		memoryHandle = GCHandle.Alloc(SoundData, GCHandleType.Pinned);
 		PlaySound(memoryHandle.Value.AddrOfPinnedObject(), UIntPtr.Zero, (uint)soundFlags);
 	}
 
@@ -62,7 +62,7 @@ public sealed class SoundEffectPlayer
 		{
 			// Playback is stopped synchronously before unpinning, so winmm never reads memory the
 			// GC may move.
-			bool pSucc = PlaySound((byte[])null, UIntPtr.Zero, 0U);
+			PlaySound((byte[])null, UIntPtr.Zero, 0U);
 			memoryHandle.Value.Free();
 			memoryHandle = null;
 		}

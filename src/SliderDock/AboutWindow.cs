@@ -46,7 +46,7 @@ namespace SliderDock {
                 GC.WaitForPendingFinalizers();
                 // Passing -1 for both sizes asks Windows to remove as many pages as possible from
                 // the working set; the result is ignored and errors are swallowed.
-                bool success = NativeMethods.SetProcessWorkingSetSize(Process.GetCurrentProcess().Handle, new IntPtr(-1), new IntPtr(-1));
+                NativeMethods.SetProcessWorkingSetSize(Process.GetCurrentProcess().Handle, new IntPtr(-1), new IntPtr(-1));
             } catch { }
         }
 
@@ -55,7 +55,6 @@ namespace SliderDock {
         }
 
         private void OnUpdateCheckCompleted(object sender, EventArgs e) {
-            string url = WikiUrl;
             if (updateChecker.Status == UpdateChecker.UpdateStatus.UpdateAvailable) {
                 // An owner WinForms form with TopMost keeps the message box above this Topmost
                 // window.
@@ -65,7 +64,7 @@ namespace SliderDock {
                 string caption = "New version available.";
 
                 if (System.Windows.Forms.DialogResult.Yes == System.Windows.Forms.MessageBox.Show(parent, messageBoxText, caption, System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Asterisk)) {
-                    Process.Start(url);
+                    Process.Start(WikiUrl);
                 }
             } else if (updateChecker.Status == UpdateChecker.UpdateStatus.UpToDate) {
                 System.Windows.Forms.MessageBox.Show(new System.Windows.Forms.Form() { TopMost = true }, "No new updates available.");

@@ -36,9 +36,7 @@ namespace SliderDock {
             try {
                 Window1 mainWindow = (Window1)Application.Current.MainWindow;
                 mainWindow.iconImage.SetTopMost(true, true);
-                string file = "crash_log.txt";
-                string text = e.ExceptionObject.ToString();
-                Logger.WriteErrorLog(file,text);
+                Logger.WriteErrorLog("crash_log.txt", e.ExceptionObject.ToString());
             } catch (Exception) {
                 try {
                     Window1 mainWindow = (Window1)Application.Current.MainWindow;

@@ -25,10 +25,7 @@ namespace SliderDock {
 
         public Brush Input {
             get { return (Brush) GetValue(InputProperty); }
-            set {
-                DependencyProperty Brush = InputProperty;
-                SetValue(Brush, value);
-            }
+            set { SetValue(InputProperty, value); }
         }
     }
 }

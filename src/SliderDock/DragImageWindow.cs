@@ -42,8 +42,7 @@ namespace SliderDock {
         }
 
         private IntPtr getWindowHandle() {
-            IntPtr windowHandle = new WindowInteropHelper(this).Handle;
-            return windowHandle;
+            return new WindowInteropHelper(this).Handle;
         }
 
         internal void StartDrag(Image imageToDrag, Point mousePosition, Point deltaMouseWindowPosition, double scale) {
@@ -58,13 +57,10 @@ namespace SliderDock {
         }
 
         internal void PositionAt(Point mousePosition) {
-            double imageLeft = mousePosition.X;
-            double imageTop = mousePosition.Y;
-
             // Keeps the grab offset: mouse (500,300) with delta (12,8) puts the window at
             // (488,292).
-            this.Left = imageLeft - pointDeltaMouseWindowPosition.X;
-            this.Top = imageTop - pointDeltaMouseWindowPosition.Y;
+            this.Left = mousePosition.X - pointDeltaMouseWindowPosition.X;
+            this.Top = mousePosition.Y - pointDeltaMouseWindowPosition.Y;
             this.Topmost = true;
         }
     }
