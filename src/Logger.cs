@@ -5,12 +5,12 @@ static class Logger
 {
 	internal static void WriteErrorLog(string strtrace, string exc)
 	{
-		string content = AppDomain.CurrentDomain.BaseDirectory + "errorlog.txt";
+		string logPath = AppDomain.CurrentDomain.BaseDirectory + "errorlog.txt";
 		TextWriter tw;
 		// A new file gets an OS header and two blank lines once. Later calls only append.
-		if (!File.Exists(content))
+		if (!File.Exists(logPath))
 		{
-			tw = new StreamWriter(content, true);
+			tw = new StreamWriter(logPath, true);
 			tw.WriteLine(Environment.OSVersion.Platform
 				 + " " + Environment.OSVersion);
 			tw.WriteLine("");
@@ -18,7 +18,7 @@ static class Logger
 		}
 		else
 		{
-			tw = new StreamWriter(content, true);
+			tw = new StreamWriter(logPath, true);
 		}
 		// Each entry holds the time, the version, the caller's tag, the details and a blank
 		// separator line.

@@ -8,16 +8,16 @@ namespace SliderDock {
 
     public sealed partial class App : Application {
         public App() {
-            string computeranme = Environment.UserName;
+            string userName = Environment.UserName;
             // One instance per user: another process with this name run by the same user ends this
             // one.
             var processes = Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName);
             foreach (var process in processes) {
                 if (process.Id != Process.GetCurrentProcess().Id)
                 {
-                    string username = GetProcessOwner(process);
+                    string owner = GetProcessOwner(process);
                     // Compares the user name only, not the domain, and case-sensitively.
-                    if (username == computeranme)
+                    if (owner == userName)
                     {
                         System.Windows.Application.Current.Shutdown();
                         return;
