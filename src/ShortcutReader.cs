@@ -7,10 +7,10 @@ public sealed class ShortcutReader
 {
   internal static string ResolveShortcut(string path)
   {
-    string str;
-    if (ShortcutReader.GetMsiShortcutTarget(path) is string str1)
+    string target;
+    if (ShortcutReader.GetMsiShortcutTarget(path) is string msiTarget)
     {
-      str = str1;
+      target = msiTarget;
     }
     else
     {
@@ -22,23 +22,23 @@ public sealed class ShortcutReader
       shellLinkW.GetPath(stringBuilder, stringBuilder.Capacity, out findData, 2U);
       Marshal.ReleaseComObject(shellLinkW);
       shellLinkW = null;
-      str = stringBuilder.ToString();
+      target = stringBuilder.ToString();
     }
-    return str;
+    return target;
   }
 
   private static string GetMsiShortcutTarget(string path)
   {
     // 38 characters fits a braced GUID string, for example 36 digits and dashes plus 2 braces.
-    StringBuilder stringBuilder1 = new StringBuilder(38);
-    StringBuilder stringBuilder2 = new StringBuilder(38);
-    StringBuilder stringBuilder3 = new StringBuilder(38);
-    NativeMethods.MsiGetShortcutTarget(path, stringBuilder1, stringBuilder2, stringBuilder3);
-    StringBuilder stringBuilder4 = new StringBuilder(1024);
+    StringBuilder productCode = new StringBuilder(38);
+    StringBuilder featureId = new StringBuilder(38);
+    StringBuilder componentCode = new StringBuilder(38);
+    NativeMethods.MsiGetShortcutTarget(path, productCode, featureId, componentCode);
+    StringBuilder componentPath = new StringBuilder(1024);
     int length = 1024;
     // A path is returned only when the component is installed locally. Any other state gives null,
     // and the caller then falls back to reading the link itself.
-    return NativeMethods.MsiGetComponentPath(stringBuilder1.ToString(), stringBuilder3.ToString(), stringBuilder4, ref length) != NativeMethods.InstallState.Local ? null : stringBuilder4.ToString();
+    return NativeMethods.MsiGetComponentPath(productCode.ToString(), componentCode.ToString(), componentPath, ref length) != NativeMethods.InstallState.Local ? null : componentPath.ToString();
   }
 
   internal static IntPtr GetShortcutPidl(string path)
