@@ -78,7 +78,7 @@ internal sealed partial class SettingsWriter
       }
       catch (Exception ex)
       {
-        Logger.WriteErrorLog("excep" + "tion", ex.ToString());
+        Logger.WriteErrorLog("exception", ex.ToString());
       }
       finally
       {
@@ -92,13 +92,13 @@ internal sealed partial class SettingsWriter
 
   private bool ResourceExists(string path)
   {
-    string str;
+    string fullPath;
     // Any path containing "http" anywhere is taken as a link and left as is.
-    if (!path.Contains("h" + "ttp"))
-      str = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\" + path;
+    if (!path.Contains("http"))
+      fullPath = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\" + path;
     else
-      str = path;
-    return File.Exists(str);
+      fullPath = path;
+    return File.Exists(fullPath);
   }
 
   private string GetRelativePath(Uri uri)
@@ -112,11 +112,11 @@ internal sealed partial class SettingsWriter
 
   private string GetAbsolutePath(string path)
   {
-    string str = string.Empty;
-    if (!path.Contains("h" + "ttp"))
-      str = AppDomain.CurrentDomain.BaseDirectory + "\\" + path;
+    string absolutePath;
+    if (!path.Contains("http"))
+      absolutePath = AppDomain.CurrentDomain.BaseDirectory + "\\" + path;
     else
-      str = path;
-    return str;
+      absolutePath = path;
+    return absolutePath;
   }
 }
